@@ -76,6 +76,18 @@ namespace OpenSSLNET
         }
 
         /// <summary>
+        /// C 语言库中的 SSL_CTX_load_verify_locations
+        /// </summary>
+        /// <param name="ctx"></param>
+        /// <param name="CAfile"></param>
+        /// <param name="CApath"></param>
+        /// <returns></returns>
+        public static int SSL_CTX_load_verify_locations(IntPtr ctx, string CAfile, string CApath)
+        {
+            return Native.SSL_CTX_load_verify_locations(ctx, CAfile, CApath);
+        }
+
+        /// <summary>
         /// C 语言库中的 SSL_CTX_new
         /// </summary>
         /// <param name="meth"></param>
@@ -83,6 +95,16 @@ namespace OpenSSLNET
         public static IntPtr SSL_CTX_new(IntPtr meth)
         {
             return Native.SSL_CTX_new(meth);
+        }
+
+        /// <summary>
+        /// C 语言库中的 SSL_CTX_set_verify, with the library's default verification (no callback)
+        /// </summary>
+        /// <param name="ctx"></param>
+        /// <param name="mode"></param>
+        public static void SSL_CTX_set_verify(IntPtr ctx, int mode)
+        {
+            Native.SSL_CTX_set_verify(ctx, mode, null);
         }
 
         /// <summary>
@@ -285,8 +307,9 @@ namespace OpenSSLNET
         /// <returns></returns>
         public static string X509_NAME_oneline(IntPtr x509_name, string buf, int size)
         {
-            // Only the returned string holds the result; the buf argument is marshalled as a copy.
-            return Native.X509_NAME_oneline(x509_name, buf, size);
+            // buf is not handed on: OpenSSL then allocates the string itself, and the returned
+            // string holds the result whatever buf the caller passes.
+            return Native.X509_NAME_oneline(x509_name, null, size);
         }
 
         /// <summary>

@@ -23,8 +23,8 @@ internal class Native
     public static extern System.IntPtr X509_get_issuer_name(System.IntPtr x509);
 
     /// <summary>
-    /// The returned string is marshalled from the native char pointer, and buf is passed as a
-    /// managed string, so the result must come from the return value rather than from buf.
+    /// The returned string is marshalled from the native char pointer and then freed, so buf must
+    /// be null: OpenSSL then allocates the string itself. A buffer passed in would be freed twice.
     /// </summary>
     [DllImport("libeay32.dll", EntryPoint = "X509_NAME_oneline")]
     public static extern string X509_NAME_oneline( System.IntPtr x509_name, string buf, int size );
@@ -74,7 +74,7 @@ internal class Native
     public static extern int SSL_CTX_ctrl( System.IntPtr ctx, int cmd, int larg, string parg );
 
     /// <summary>
-    /// FUNC is declared outside these files; the delegate it carries has the same lifetime rule as
+    /// FUNC is declared in opensslnet_struct.cs; the delegate it carries has the same lifetime rule as
     /// VERIFY_CALLBACK.
     /// </summary>
     [DllImport("ssleay32.dll", EntryPoint = "SSL_CTX_callback_ctrl")]

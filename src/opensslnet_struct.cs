@@ -562,6 +562,16 @@ namespace OpenSSLNET
                             X509_STORE_CTX *ctx);
 
     /// <summary>
+    /// 8 unsigned bytes, as DES_cblock is in des.h.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential)]
+    public struct des_cblock
+    {
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8)]
+        public byte[] data;
+    }
+
+    /// <summary>
     /// There is no StructLayout attribute here, and ks is a nested type rather than a field, so the
     /// struct itself carries only weak_key.
     /// </summary>
@@ -714,4 +724,17 @@ namespace OpenSSLNET
 
     public delegate int A2I();
     public delegate int APP_VERIFY_CALLBACK();
+
+    /// <summary>
+    /// void (*fp)(void), the callback that SSL_CTX_callback_ctrl and SSL_callback_ctrl take.
+    /// </summary>
+    public delegate void FUNC();
+
+    /// <summary>
+    /// Opaque: only pointers to it are passed, as DEFAULT_VERIFY_CALLBACK does, so it has no members.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential)]
+    public struct X509_STORE_CTX
+    {
+    }
 } // namespace
