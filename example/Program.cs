@@ -24,7 +24,7 @@ try
     if (COpenSSL.SSL_CTX_use_certificate_file(ctx, args[0], SSL_FILETYPE_PEM) != 1)
         return Fail("cannot load the certificate file " + args[0]);
     if (COpenSSL.SSL_CTX_use_PrivateKey_file(ctx, args[1], SSL_FILETYPE_PEM) != 1)
-        return Fail("cannot load the key file " + args[1]);
+        return Fail("cannot load the key file " + args[1] + ", or it does not match the certificate");
     if (COpenSSL.SSL_CTX_check_private_key(ctx) != 1)
         return Fail("the key does not match the certificate");
     if (args.Length > 3)
