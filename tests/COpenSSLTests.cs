@@ -36,8 +36,8 @@ namespace OpenSSLNET.Tests
         [Fact]
         public void ThreadSetupAndCleanupPairUp()
         {
-            // The helper allocates on setup and frees on cleanup: a second setup or cleanup that
-            // reached it would leak or free twice, and a cleanup with no setup would free nothing.
+            // The helper allocates on setup and frees on cleanup: a second setup that reached it
+            // would leak, and a cleanup that reached it with no setup before it would free twice.
             COpenSSL.CRYPTO_thread_setup();
             COpenSSL.CRYPTO_thread_setup();
             COpenSSL.CRYPTO_thread_cleanup();
