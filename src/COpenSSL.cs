@@ -308,8 +308,12 @@ namespace OpenSSLNET
         public static string X509_NAME_oneline(IntPtr x509_name, string buf, int size)
         {
             // buf is not handed on: OpenSSL then allocates the string itself, and the returned
-            // string holds the result whatever buf the caller passes.
-            return Native.X509_NAME_oneline(x509_name, null, size);
+            // string holds the result whatever buf the caller passes. It is copied, then freed by
+            // OpenSSL's own allocator.
+            IntPtr name = Native.X509_NAME_oneline(x509_name, null, size);
+            string ret = System.Runtime.InteropServices.Marshal.PtrToStringAnsi(name);
+            Native.CRYPTO_free(name);
+            return ret;
         }
 
         /// <summary>

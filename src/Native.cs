@@ -23,11 +23,11 @@ internal class Native
     public static extern System.IntPtr X509_get_issuer_name(System.IntPtr x509);
 
     /// <summary>
-    /// The returned string is marshalled from the native char pointer and then freed, so buf must
-    /// be null: OpenSSL then allocates the string itself. A buffer passed in would be freed twice.
+    /// With a null buf OpenSSL allocates the returned string itself, and the caller must release
+    /// it with CRYPTO_free.
     /// </summary>
     [DllImport("libeay32.dll", EntryPoint = "X509_NAME_oneline")]
-    public static extern string X509_NAME_oneline( System.IntPtr x509_name, string buf, int size );
+    public static extern System.IntPtr X509_NAME_oneline( System.IntPtr x509_name, string buf, int size );
 
     [DllImport("ssleay32.dll", EntryPoint = "SSL_CTX_use_certificate_file")]
     public static extern int SSL_CTX_use_certificate_file( System.IntPtr ssl_ctx, string file, int type );
@@ -107,8 +107,12 @@ internal class Native
     [DllImport("ssleay32.dll", EntryPoint = "SSL_set_cipher_list")]
     public static extern int SSL_set_cipher_list( System.IntPtr s, string str );
 
+    /// <summary>
+    /// Returns a static string owned by the library: read it with Marshal.PtrToStringAnsi and never
+    /// free it. OBJ_nid2sn returns the same kind of string.
+    /// </summary>
     [DllImport("ssleay32.dll", EntryPoint = "SSL_cipher_get_version")]
-    public static extern string SSL_cipher_get_version( System.IntPtr c );
+    public static extern System.IntPtr SSL_cipher_get_version( System.IntPtr c );
 
     [DllImport("ssleay32.dll", EntryPoint = "SSL_get_peer_certificate")]
     public static extern IntPtr SSL_get_peer_certificate( IntPtr ssl );
@@ -127,11 +131,11 @@ internal class Native
     public static extern int SSL_read( System.IntPtr ssl, IntPtr buf, int num );
 
     /// <summary>
-    /// Unlike SSL_read, buf is passed by reference here, so the native side gets the address of the
-    /// pointer variable itself rather than the buffer it points to.
+    /// The same buffer rule as SSL_read applies; the bytes copied to buf stay unread for the next
+    /// SSL_read.
     /// </summary>
     [DllImport("ssleay32.dll", EntryPoint = "SSL_peek")]
-    public static extern int SSL_peek( System.IntPtr ssl, ref System.IntPtr buf, int num );
+    public static extern int SSL_peek( System.IntPtr ssl, System.IntPtr buf, int num );
 
     /// <summary>
     /// The same buffer rule as SSL_read applies: num bytes must stay readable and fixed in place
@@ -158,24 +162,26 @@ internal class Native
     [DllImport("ssleay32.dll", EntryPoint = "SSL_free")]
     public static extern void SSL_free( System.IntPtr ssl );
 
-    [DllImport("ssleay32.dll", EntryPoint = "X509_new")]
+    [DllImport("libeay32.dll", EntryPoint = "X509_new")]
     public static extern System.IntPtr X509_new();
 
-    [DllImport("ssleay32.dll", EntryPoint = "X509_free")]
+    [DllImport("libeay32.dll", EntryPoint = "X509_free")]
     public static extern void X509_free( System.IntPtr a );
 
-    [DllImport("ssleay32.dll", EntryPoint = "X509_get_ext_count")]
+    [DllImport("libeay32.dll", EntryPoint = "X509_get_ext_count")]
     public static extern int X509_get_ext_count( System.IntPtr x509 );
 
-    [DllImport("ssleay32.dll", EntryPoint = "X509_get_ext")]
+    [DllImport("libeay32.dll", EntryPoint = "X509_get_ext")]
     public static extern System.IntPtr X509_get_ext( System.IntPtr x509, int loc );
 
-    [DllImport("ssleay32.dll", EntryPoint = "X509_EXTENSION_get_object")]
+    [DllImport("libeay32.dll", EntryPoint = "X509_EXTENSION_get_object")]
     public static extern System.IntPtr X509_EXTENSION_get_object( System.IntPtr x509_ext );
 
-    [DllImport("ssleay32.dll", EntryPoint = "X509V3_EXT_get")]
+    [DllImport("libeay32.dll", EntryPoint = "X509V3_EXT_get")]
     public static extern System.IntPtr X509V3_EXT_get( System.IntPtr x509_ext );
 
+    [DllImport("libeay32.dll", EntryPoint = "CRYPTO_free")]
+    public static extern void CRYPTO_free( System.IntPtr ptr );
 
     /// <summary>
     /// num is the number of bytes at buf to mix into the random pool.
@@ -196,7 +202,7 @@ internal class Native
     public static extern int RAND_poll();
 
     [DllImport("libeay32.dll", EntryPoint = "OBJ_nid2sn")]
-    public static extern string OBJ_nid2sn( int n );
+    public static extern System.IntPtr OBJ_nid2sn( int n );
 
     [DllImport("libeay32.dll", EntryPoint = "OBJ_obj2nid")]
     public static extern int OBJ_obj2nid( System.IntPtr asn1_object );

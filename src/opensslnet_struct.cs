@@ -304,33 +304,53 @@ namespace OpenSSLNET
     {
         public int type;
         /// <summary>
-        /// Declared here as a plain nested struct. It is not a field of ASN1_TYPE, so marshalling
-        /// ASN1_TYPE carries only the type field.
+        /// The union of pointers that type tells how to read.
         /// </summary>
+        public VALUE value;
+        [StructLayout(LayoutKind.Explicit)]
         public struct VALUE
         {			// original is union
-            [MarshalAs(UnmanagedType.LPStr)]
-            public string ptr;
+            [FieldOffset(0)]
+            public IntPtr ptr;
+            [FieldOffset(0)]
             public int boolean;
+            [FieldOffset(0)]
             public IntPtr asn1_string;
+            [FieldOffset(0)]
             public IntPtr asn1_object;
+            [FieldOffset(0)]
             public IntPtr integer;
+            [FieldOffset(0)]
             public IntPtr enumerated;
+            [FieldOffset(0)]
             public IntPtr bit_string;
+            [FieldOffset(0)]
             public IntPtr octet_string;
+            [FieldOffset(0)]
             public IntPtr printablestring;
+            [FieldOffset(0)]
             public IntPtr t61string;
+            [FieldOffset(0)]
             public IntPtr ia5string;
+            [FieldOffset(0)]
             public IntPtr generalstring;
+            [FieldOffset(0)]
             public IntPtr bmpstring;
+            [FieldOffset(0)]
             public IntPtr universalstring;
+            [FieldOffset(0)]
             public IntPtr utctime;
+            [FieldOffset(0)]
             public IntPtr generalizedtime;
+            [FieldOffset(0)]
             public IntPtr visiblestring;
+            [FieldOffset(0)]
             public IntPtr utf8string;
             /* set and sequence are left complete and still
              * contain the set or sequence bytes */
+            [FieldOffset(0)]
             public IntPtr asn1_set;
+            [FieldOffset(0)]
             public IntPtr sequence;
         }
     }
@@ -572,15 +592,18 @@ namespace OpenSSLNET
     }
 
     /// <summary>
-    /// There is no StructLayout attribute here, and ks is a nested type rather than a field, so the
-    /// struct itself carries only weak_key.
+    /// The 8-byte key union ks comes first and weak_key after it, as in des.h.
     /// </summary>
     public struct DES_KEY_STRUCT
     {
+        public KS ks;
         public int weak_key;
-        public struct ks
+        [StructLayout(LayoutKind.Explicit)]
+        public struct KS
         {
+            [FieldOffset(0)]
             public des_cblock cblock;
+            [FieldOffset(0)]
             [MarshalAs(UnmanagedType.ByValArray, SizeConst = 2)]
             public UInt32[] deslong;
         }
