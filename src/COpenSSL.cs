@@ -177,14 +177,12 @@ namespace OpenSSLNET
         /// <returns></returns>
         public static int SSL_library_init()
         {
-            int ret;
             // The lock keeps two managed threads from running library initialisation at the same
             // time.
             lock (SyncRoot)
             {
-                ret = Native.SSL_library_init();
+                return Native.SSL_library_init();
             }
-            return ret;
         }
 
         /// <summary>
@@ -259,14 +257,12 @@ namespace OpenSSLNET
         /// <returns></returns>
         public static IntPtr SSLv23_method()
         {
-            IntPtr ret;
             // The lock is taken here as well, so this call is serialised against library
             // initialisation.
             lock (SyncRoot)
             {
-                ret = Native.SSLv23_method();
+                return Native.SSLv23_method();
             }
-            return ret;
         }
 
         /// <summary>
